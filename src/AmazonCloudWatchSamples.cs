@@ -41,7 +41,7 @@ namespace Amazon.CloudWatch.Samples
             {
                 //override date for testing
                 startTime = DateTime.Parse(args[4]);
-                endTime = startTime.AddMinutes(period * 3);
+                endTime = startTime.AddSeconds(period * 3);
             }
 
             

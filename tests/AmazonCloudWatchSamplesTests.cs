@@ -11,7 +11,8 @@ namespace Amazon.CloudWatch.Samples.Tests
     public class AmazonCloudWatchSamplesTests
     {
         // The newest CPUUtilization sample of i-a is not the file's last line, and NetworkIn
-        // stands before CPUUtilization, unlike Main's order.
+        // stands before CPUUtilization, unlike Main's order. The 10:20 sample lies past the
+        // window of three 300-second periods that Main asks for from 10:00.
         private static readonly string[] InstanceData =
         {
             "2026-12-01T10:02:00Z,AWS/EC2,NetworkIn,7,Bytes,InstanceId=i-a",
@@ -19,6 +20,7 @@ namespace Amazon.CloudWatch.Samples.Tests
             "2026-12-01T10:08:00Z,AWS/EC2,CPUUtilization,44,Percent,InstanceId=i-a",
             "2026-12-01T10:09:00Z,AWS/EC2,CPUUtilization,99,Percent,InstanceId=i-b",
             "2026-12-01T10:03:00Z,AWS/EC2,DiskWriteBytes,5,Bytes,InstanceId=i-a",
+            "2026-12-01T10:20:00Z,AWS/EC2,DiskWriteBytes,9,Bytes,InstanceId=i-a",
             "2026-12-01T10:01:00Z,AWS/EC2,CPUUtilization,10,Percent,InstanceId=i-a",
         };
 
