@@ -66,7 +66,7 @@ namespace Amazon.CloudWatch.Samples
 
             request.EndTime = endTime.ToString(timeFormat);
 
-            request.Period = Convert.ToInt32(period);
+            request.Period = period;
 
             request.Statistics.Add("Average");
 
